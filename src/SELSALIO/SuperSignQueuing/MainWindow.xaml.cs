@@ -503,7 +503,7 @@ namespace SELSALIO.SuperSignQueuing
             if (resourceDictionary == null)
             {
                 // Culture not found, let's use English.
-                requestedCulture = "Language.en.xaml";
+                requestedCulture = "GUI/Language/Language.en.xaml";
                 resourceDictionary =
                     resourceDictionaryList
                         .FirstOrDefault(d => d.Source.OriginalString == requestedCulture);

@@ -17,7 +17,7 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using Forms = System.Windows.Forms;
-using SuperSignQueuing.Common;
+using WebSocketArgs = SuperSignQueuing.Common.WebSocketArgs;
 
 
 namespace SELSALIO.SuperSignQueuing
@@ -112,7 +112,7 @@ namespace SELSALIO.SuperSignQueuing
             }
             catch (Exception e)
             {
-                LogViewManager.SetLogger(log, LogViewManager.LogType.ERROR, "QueueMainPage :" + e);
+                LogViewManager.SetLogger(log, LogViewManager.LogType.Error, "QueueMainPage :" + e);
             }
         }
 

@@ -137,9 +137,6 @@ namespace SELSALIO.SuperSignQueuing
             // save caller information
             subVO.infoKey = "caller";
             string callerStr = callerName.Text;
-            // Single quotes are doubled, the SQL string-literal escape, so a name such as O'Neil
-            // is stored as O''Neil.
-            callerStr = callerStr.Replace("'", "''");
             subVO.infoValue = callerStr;
             
             // save caller information

@@ -1,5 +1,4 @@
 using SELSALIO.SuperSignQueuing.Common;
-using SELSALIO.SuperSignQueuing.Core;
 using System;
 using System.Windows;
 

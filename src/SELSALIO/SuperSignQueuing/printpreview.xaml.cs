@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using SELSALIO.SuperSignQueuing.Common;
 using log4net;
-using SELSALIO.Common;
 using SELSALIO.SuperSignQueuing.Manager.DataManager.DAO;
 using System.Windows.Markup;
 

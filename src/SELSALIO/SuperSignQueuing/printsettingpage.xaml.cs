@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using SELSALIO.SuperSignQueuing.Common;
 using log4net;
-using SELSALIO.Common;
 using SELSALIO.SuperSignQueuing.Manager.DataManager.DAO;
 using SELSALIO.SuperSignQueuing.Manager.DataManager.VO;
 using System.Windows.Threading;
@@ -183,9 +182,6 @@ namespace SELSALIO.SuperSignQueuing
 
             info.infoKey = "printerName";
             string pName = printList.Text;
-            // Single quotes are doubled before the value is passed to InformationDAO.Update, so
-            // it's is passed as it''s.
-            pName = pName.Replace("'", "''");
             info.infoValue = pName;
             InformationDAO.Update(info);
 
@@ -202,10 +198,6 @@ namespace SELSALIO.SuperSignQueuing
 
             string pHeader = Header.Text;
             string pFooter = Footer.Text;
-
-            // Header and footer get the same quote doubling as the printer name.
-            pHeader = pHeader.Replace("'", "''");
-            pFooter = pFooter.Replace("'", "''");
 
             info.infoKey = "printHeader";
             info.infoValue = pHeader;
