@@ -20,11 +20,15 @@ public static class QueueServerProgram
         Console.WriteLine("Queue server stand-in: " + string.Join(", ", app.Urls.Select(url => url.Replace("http", "ws") + Path)));
         Console.WriteLine("Commands: delete CODE | rename CODE NAME | reissue CODE");
         QueueState state = app.Services.GetRequiredService<QueueState>();
-        string line;
-        while ((line = Console.ReadLine()) != null)
+        // The console is read off the main thread, so Ctrl+C and SIGTERM end the process.
+        new Thread(() =>
         {
-            Console.WriteLine(state.Admin(line.Trim()));
-        }
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                Console.WriteLine(state.Admin(line.Trim()));
+            }
+        }) { IsBackground = true }.Start();
         app.WaitForShutdown();
     }
 
