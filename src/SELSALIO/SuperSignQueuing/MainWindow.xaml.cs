@@ -1254,7 +1254,7 @@ namespace SELSALIO.SuperSignQueuing
         {
             // The WebBrowser control needs an STA thread with its own message loop.
             // Application.Run keeps that loop pumping so DocumentCompleted fires, and it runs
-            // until Forms.Application.Exit.
+            // until WebBrowser_DocumentCompleted ends it after printing, or Forms.Application.Exit.
             th = new Thread(
                 new ThreadStart(() =>
                 {
@@ -1268,6 +1268,7 @@ namespace SELSALIO.SuperSignQueuing
                     // value.
                     web.Height = 2500;
                     Forms.Application.Run();
+                    web.Dispose();
                 }
                 )
             );
@@ -1303,7 +1304,6 @@ namespace SELSALIO.SuperSignQueuing
             using (Bitmap bitmap = new Bitmap(270, webHeight))
             {
                 web.DrawToBitmap(bitmap, new Rectangle(0, 0, 270, webHeight));
-                bitmap.Save("filename.png", ImageFormat.Png);
                 PrintDocument printDoc = new PrintDocument();
                 try
                 {
@@ -1313,16 +1313,18 @@ namespace SELSALIO.SuperSignQueuing
                     printDoc.PrintPage += (send, arg) => { arg.Graphics.DrawImage(bitmap, 0, 20, 270, webHeight); };
                     printDoc.DefaultPageSettings.PaperSize = new PaperSize("First custom size", 270, webHeight);
                     printDoc.Print();
+                    bitmap.Save("filename.png", ImageFormat.Png);
                 }
                 catch (Exception ex)
                 {
-                    Console.WriteLine(ex);
+                    LogViewManager.SetLogger(log, LogViewManager.LogType.Error, "Print :" + ex);
                 }
                 finally
                 {
                     printDoc.Dispose();
                 }
             }
+            Forms.Application.ExitThread();
         }
 
 

@@ -339,6 +339,8 @@ namespace SELSALIO.SuperSignQueuing
         {
             Button btn = (Button)sender;
             qItemGrid.IsEnabled = false;
+            // Cleared before the command goes out, so a response that arrives first keeps it set.
+            isRecieveResponse = false;
 
             if (isSelectCall == 1)
             {
@@ -351,7 +353,6 @@ namespace SELSALIO.SuperSignQueuing
                 QueueMainEvent((object)this, new GUIEventArgs(GUIEventType.Recall, selectedCode, int.Parse(btn.DataContext.ToString())));
             }
 
-            isRecieveResponse = false;
             // Every command button uses the same lock-out. isUnblocking is cleared so that
             // PermissionSetting does nothing, and a one-shot timer (period -1) fires after
             // IntevalBlocking ms. The buttons come back either when that timer fires after a
@@ -373,6 +374,7 @@ namespace SELSALIO.SuperSignQueuing
             Keyboard.Focus(queueTitle);
             isSelectCall = 1;
             newBtn.IsEnabled = false;
+            isRecieveResponse = false;
             QueueMainEvent((object)this, new GUIEventArgs(GUIEventType.Produce, selectedCode));
             if (queueInfo.QueueType == 1)
             {
@@ -384,7 +386,6 @@ namespace SELSALIO.SuperSignQueuing
                 queueType.Text = FindLanguage("MAIN_WAITING_QUEUE", "");
                 queueType.DataContext = "1";
             }
-            isRecieveResponse = false;
             if (ButtonBlockingTimer == null) ButtonBlockingTimer = new System.Threading.Timer(ButtonBlocking);
             ButtonBlockingTimer.Change(IntevalBlocking, -1);
             isUnblocking = false;
@@ -404,10 +405,10 @@ namespace SELSALIO.SuperSignQueuing
             // waiting items so staff can pick one.
             if (queueInfo.QueueType == 1)
             {
+                isRecieveResponse = false;
                 QueueMainEvent((object)this, new GUIEventArgs(GUIEventType.Consume, selectedCode));
                 bumpBtn.IsEnabled = false;
 
-                isRecieveResponse = false;
                 if (ButtonBlockingTimer == null) ButtonBlockingTimer = new System.Threading.Timer(ButtonBlocking);
                 ButtonBlockingTimer.Change(IntevalBlocking, -1);
                 isUnblocking = false;
@@ -430,11 +431,11 @@ namespace SELSALIO.SuperSignQueuing
             // 0 switches to the recall view. The served list arrives through SelectQueueItem after
             // the CompleteList request.
             isSelectCall = 0;
+            isRecieveResponse = false;
             QueueMainEvent((object)this, new GUIEventArgs(GUIEventType.CompleteList, selectedCode));
             recallBtn.IsEnabled = false;
             qItemGrid.IsEnabled = false;
 
-            isRecieveResponse = false;
             if (ButtonBlockingTimer == null) ButtonBlockingTimer = new System.Threading.Timer(ButtonBlocking);
             ButtonBlockingTimer.Change(IntevalBlocking, -1);
             isUnblocking = false;
@@ -549,8 +550,8 @@ namespace SELSALIO.SuperSignQueuing
                     qItemGrid.IsEnabled = true;
 
                     // "C" in the permission string allows calling: the Next button and the
-                    // clickable item buttons. "P" allows issuing new numbers. Recall is always
-                    // enabled.
+                    // clickable item buttons of the waiting view. "P" allows issuing new numbers.
+                    // Recall is always enabled, its item buttons included.
                     if (queue.permission.Contains("C"))
                     {
                         bumpBtn.IsEnabled = true;
@@ -559,7 +560,7 @@ namespace SELSALIO.SuperSignQueuing
                     else
                     {
                         bumpBtn.IsEnabled = false;
-                        qItemGrid.IsEnabled = false;
+                        qItemGrid.IsEnabled = isSelectCall == 0;
                     }
 
                     if (queue.permission.Contains("P")) newBtn.IsEnabled = true;

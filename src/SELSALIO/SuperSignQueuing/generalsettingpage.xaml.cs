@@ -170,10 +170,12 @@ namespace SELSALIO.SuperSignQueuing
                 }
 
                 //registry key
-                RegistryKey item = localMachineKey.OpenSubKey(@"Software\SELSALIO SuperSign Q-Manager", false);
-
-                // A missing key or value throws here and is caught below.
-                return item.GetValue("Installer_Language").ToString();
+                using (localMachineKey)
+                using (RegistryKey item = localMachineKey.OpenSubKey(@"Software\SELSALIO SuperSign Q-Manager", false))
+                {
+                    // A missing key or value throws here and is caught below.
+                    return item.GetValue("Installer_Language").ToString();
+                }
             }
             catch (System.Exception ex)
             {
@@ -192,8 +194,10 @@ namespace SELSALIO.SuperSignQueuing
             try
             {
                 //registry key
-                RegistryKey item = Registry.LocalMachine.CreateSubKey(@"Software\SELSALIO SuperSign Q-Manager", RegistryKeyPermissionCheck.ReadWriteSubTree);
-                item.SetValue("Installer_Language", lanCode, RegistryValueKind.String);
+                using (RegistryKey item = Registry.LocalMachine.CreateSubKey(@"Software\SELSALIO SuperSign Q-Manager", RegistryKeyPermissionCheck.ReadWriteSubTree))
+                {
+                    item.SetValue("Installer_Language", lanCode, RegistryValueKind.String);
+                }
             }
             catch (System.Exception ex)
             {

@@ -106,6 +106,13 @@ namespace SELSALIO.SuperSignQueuing
             {
                 Footer.Text = printF;
             }
+
+            //remote printer
+            string remotePrinter;
+            if (printInfo.TryGetValue("remotePrinter", out remotePrinter))
+            {
+                remotePrint.IsChecked = remotePrinter == "1";
+            }
         }
 
         /// <summary>

@@ -33,25 +33,23 @@ namespace SELSALIO.SuperSignQueuing.Common
             {
                 case LogType.Debug:
                     log_.Debug(msg);
-                    // "hh" gives a 12-hour clock with no AM/PM marker, so 1 PM and 1 AM both show
-                    // as 01.
-                    sendMsg = DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss") + " [DEBUG] " + logName + " " + msg;
+                    sendMsg = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " [DEBUG] " + logName + " " + msg;
                     LogViewEvent?.Invoke(null, new GUIEventArgs(GUIEventType.SendLog, sendMsg));
                     break;
                 case LogType.Info:
                     log_.Info(msg);
                     // The Info line leaves out the class name, unlike the other levels.
-                    sendMsg = DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss") + " [INFO] " + msg;
+                    sendMsg = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " [INFO] " + msg;
                     LogViewEvent?.Invoke(null, new GUIEventArgs(GUIEventType.SendLog, sendMsg));
                     break;
                 case LogType.Warn:
                     log_.Warn(msg);
-                    sendMsg = DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss") + " " + logName + ": [WARN] " + msg;
+                    sendMsg = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + logName + ": [WARN] " + msg;
                     LogViewEvent?.Invoke(null, new GUIEventArgs(GUIEventType.SendLog, sendMsg));
                     break;
                 case LogType.Error:
                     log_.Error(msg);
-                    sendMsg = DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss") + " " + logName + ": [ERROR] " + msg;
+                    sendMsg = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + logName + ": [ERROR] " + msg;
                     LogViewEvent?.Invoke(null, new GUIEventArgs(GUIEventType.SendLog, sendMsg));
                     break;
                 // Unreachable for defined LogType values; nothing is logged or raised for any

@@ -27,8 +27,11 @@ namespace SELSALIO.SuperSignQueuing.Common
                 {
                     localMachine = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 }
-                RegistryKey targetPath = localMachine.OpenSubKey(regPath, false);
-                return targetPath.GetValue(regKey).ToString();
+                using (localMachine)
+                using (RegistryKey targetPath = localMachine.OpenSubKey(regPath, false))
+                {
+                    return targetPath.GetValue(regKey).ToString();
+                }
             }
             catch (Exception e)
             {
