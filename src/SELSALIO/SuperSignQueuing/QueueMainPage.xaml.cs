@@ -74,14 +74,14 @@ namespace SELSALIO.SuperSignQueuing
                 // stay.
                 if (!double.IsInfinity(top) && !double.IsInfinity(left) && !double.IsInfinity(width) && !double.IsInfinity(height))
                 {
-                    Forms.Screen[] arr = Forms.Screen.AllScreens;
+                    Forms.Screen[] screens = Forms.Screen.AllScreens;
 
                     int minX = int.MaxValue; // 모든 모니터의 최소 X 좌표
                     int minY = int.MaxValue; // 모든 모니터의 최소 Y 좌표
                     int maxX = int.MinValue; // 모든 모니터의 최대 X 좌표
                     int maxY = int.MinValue; // 모든 모니터의 최대 Y 좌표
 
-                    foreach (Forms.Screen screen in arr)
+                    foreach (Forms.Screen screen in screens)
                     {
                         System.Drawing.Rectangle bounds = screen.Bounds;
                         int screenX = bounds.X;
@@ -346,11 +346,11 @@ namespace SELSALIO.SuperSignQueuing
             {
                 // DataContext holds the item id set in DrawItem. In the waiting view the click
                 // calls that item; otherwise it recalls it.
-                QueueMainEvent((object)this, new GUIEventArgs(GUIEventType.Consume, selectedCode, int.Parse(btn.DataContext.ToString())));
+                QueueMainEvent(this, new GUIEventArgs(GUIEventType.Consume, selectedCode, int.Parse(btn.DataContext.ToString())));
             }
             else
             {
-                QueueMainEvent((object)this, new GUIEventArgs(GUIEventType.Recall, selectedCode, int.Parse(btn.DataContext.ToString())));
+                QueueMainEvent(this, new GUIEventArgs(GUIEventType.Recall, selectedCode, int.Parse(btn.DataContext.ToString())));
             }
 
             // Every command button uses the same lock-out. isUnblocking is cleared so that
@@ -375,7 +375,7 @@ namespace SELSALIO.SuperSignQueuing
             isSelectCall = 1;
             newBtn.IsEnabled = false;
             isRecieveResponse = false;
-            QueueMainEvent((object)this, new GUIEventArgs(GUIEventType.Produce, selectedCode));
+            QueueMainEvent(this, new GUIEventArgs(GUIEventType.Produce, selectedCode));
             if (queueInfo.QueueType == 1)
             {
                 queueType.Text = "";
@@ -406,7 +406,7 @@ namespace SELSALIO.SuperSignQueuing
             if (queueInfo.QueueType == 1)
             {
                 isRecieveResponse = false;
-                QueueMainEvent((object)this, new GUIEventArgs(GUIEventType.Consume, selectedCode));
+                QueueMainEvent(this, new GUIEventArgs(GUIEventType.Consume, selectedCode));
                 bumpBtn.IsEnabled = false;
 
                 if (ButtonBlockingTimer == null) ButtonBlockingTimer = new System.Threading.Timer(ButtonBlocking);
@@ -432,7 +432,7 @@ namespace SELSALIO.SuperSignQueuing
             // the CompleteList request.
             isSelectCall = 0;
             isRecieveResponse = false;
-            QueueMainEvent((object)this, new GUIEventArgs(GUIEventType.CompleteList, selectedCode));
+            QueueMainEvent(this, new GUIEventArgs(GUIEventType.CompleteList, selectedCode));
             recallBtn.IsEnabled = false;
             qItemGrid.IsEnabled = false;
 
@@ -528,7 +528,7 @@ namespace SELSALIO.SuperSignQueuing
                 queueType.DataContext = "0";
                 ComboBoxItem selectedQueue = (ComboBoxItem)queueList?.SelectedItem;
                 // The combo item's DataContext holds the queue code set in Page_Loaded.
-                if (selectedQueue!=null) QueueMainEvent((object)this, new GUIEventArgs(GUIEventType.QueueStart, selectedQueue.DataContext.ToString()));
+                if (selectedQueue!=null) QueueMainEvent(this, new GUIEventArgs(GUIEventType.QueueStart, selectedQueue.DataContext.ToString()));
             }
             
         }
@@ -579,7 +579,7 @@ namespace SELSALIO.SuperSignQueuing
 
             Keyboard.Focus(queueTitle); 
             setting.SelectedIndex = -1;
-            QueueMainEvent((object)this, new GUIEventArgs(GUIEventType.WaitList));
+            QueueMainEvent(this, new GUIEventArgs(GUIEventType.WaitList));
         }
 
         /// <summary>
@@ -594,23 +594,23 @@ namespace SELSALIO.SuperSignQueuing
             // raises nothing.
             if (selectedIdx == 0)
             {
-                QueueMainEvent((object)this, new GUIEventArgs(GUIEventType.General));
+                QueueMainEvent(this, new GUIEventArgs(GUIEventType.General));
             }
             else if (selectedIdx == 1)
             {
-                QueueMainEvent((object)this, new GUIEventArgs(GUIEventType.QueueSet));
+                QueueMainEvent(this, new GUIEventArgs(GUIEventType.QueueSet));
             }
             else if (selectedIdx == 2)
             {
-                QueueMainEvent((object)this, new GUIEventArgs(GUIEventType.PrinterSettings));
+                QueueMainEvent(this, new GUIEventArgs(GUIEventType.PrinterSettings));
             }
             else if (selectedIdx == 3)
             {
-                QueueMainEvent((object)this, new GUIEventArgs(GUIEventType.Information));
+                QueueMainEvent(this, new GUIEventArgs(GUIEventType.Information));
             }
             else if (selectedIdx == 4)
             {
-                QueueMainEvent((object)this, new GUIEventArgs(GUIEventType.LoginPage));
+                QueueMainEvent(this, new GUIEventArgs(GUIEventType.LoginPage));
             }
         }
         /// <summary>
@@ -639,7 +639,7 @@ namespace SELSALIO.SuperSignQueuing
                 // The close button hides the window rather than closing it, and lets the listener
                 // decide what happens next.
                 Hide();
-                QueueMainEvent((object)this, new GUIEventArgs(GUIEventType.MainClose));
+                QueueMainEvent(this, new GUIEventArgs(GUIEventType.MainClose));
             }));
         }
 
@@ -653,7 +653,7 @@ namespace SELSALIO.SuperSignQueuing
             Keyboard.Focus(queueTitle);
             if (topmost.IsChecked == true) Topmost = true;
             else Topmost = false;
-            QueueMainEvent((object)this, new GUIEventArgs(GUIEventType.SetTopmost, Topmost));
+            QueueMainEvent(this, new GUIEventArgs(GUIEventType.SetTopmost, Topmost));
         }
 
         /// <summary>

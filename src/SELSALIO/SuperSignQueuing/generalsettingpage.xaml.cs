@@ -136,8 +136,7 @@ namespace SELSALIO.SuperSignQueuing
 
             // save caller information
             subVO.infoKey = "caller";
-            string callerStr = callerName.Text;
-            subVO.infoValue = callerStr;
+            subVO.infoValue = callerName.Text;
             
             // save caller information
             InformationDAO.Update(subVO);

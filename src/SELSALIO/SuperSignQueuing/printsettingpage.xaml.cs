@@ -188,8 +188,7 @@ namespace SELSALIO.SuperSignQueuing
             InformationDAO.Update(info);
 
             info.infoKey = "printerName";
-            string pName = printList.Text;
-            info.infoValue = pName;
+            info.infoValue = printList.Text;
             InformationDAO.Update(info);
 
             info.infoKey = "queueType";
@@ -203,15 +202,12 @@ namespace SELSALIO.SuperSignQueuing
             }
             InformationDAO.Update(info);
 
-            string pHeader = Header.Text;
-            string pFooter = Footer.Text;
-
             info.infoKey = "printHeader";
-            info.infoValue = pHeader;
+            info.infoValue = Header.Text;
             InformationDAO.Update(info);
 
             info.infoKey = "printFooter";
-            info.infoValue = pFooter;
+            info.infoValue = Footer.Text;
             InformationDAO.Update(info);
 
             // Stored as "1" or "0", the same way as printEnable.
